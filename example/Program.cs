@@ -1,6 +1,5 @@
-// The start: does the phone's part for WriteDown. It makes App as the phone does, raises Launching,
-// navigates to the manifest's DefaultTask page, then runs the device's commands from standard input
-// on the page that the app shows (see README).
+// The start, doing the phone's part: makes App, raises Launching, opens the manifest's DefaultTask
+// page, then runs the device's commands (see README) from standard input on the page shown.
 using System;
 using System.Collections.Generic;
 using System.Linq;

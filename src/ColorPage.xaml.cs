@@ -27,9 +27,7 @@ namespace WriteDown
             list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Orange), Name = "Orange" });
             list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Gray), Name = "Gray" });
             list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Brown), Name = "Brown" });
-            // Only the display text differs from the colour name; matching goes by Color, so the
-            // text has no effect on selection.
-            list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Cyan), Name = "Gyan" });
+            list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Cyan), Name = "Cyan" });
             list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Purple), Name = "Purple" });
             list.Add(new BrushItem { Brush = new SolidColorBrush(Colors.Magenta), Name = "Magenta" });
             listbox.ItemsSource = list;

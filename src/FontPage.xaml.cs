@@ -33,9 +33,7 @@ namespace WriteDown
             list.Add(new FontItem { FontFamily = new FontFamily("Portable User Interface"), Name = "Portable User Interface" });
             list.Add(new FontItem { FontFamily = new FontFamily("Segoe WP Black"), Name = "Segoe WP Black" });
             list.Add(new FontItem { FontFamily = new FontFamily("Segoe WP Bold"), Name = "Segoe WP Bold" });
-            // The label differs from the family; the Arial default matches the first row by
-            // Source, not this one.
-            list.Add(new FontItem { FontFamily = new FontFamily("Segoe WP Light"), Name = "Arial" });
+            list.Add(new FontItem { FontFamily = new FontFamily("Segoe WP Light"), Name = "Segoe WP Light" });
             list.Add(new FontItem { FontFamily = new FontFamily("Segoe WP Semibold"), Name = "Segoe WP Semibold" });
             list.Add(new FontItem { FontFamily = new FontFamily("Segoe WP SemiLight"), Name = "Segoe WP SemiLight" });
             list.Add(new FontItem { FontFamily = new FontFamily("Tahoma"), Name = "Tahoma" });

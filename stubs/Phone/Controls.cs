@@ -216,6 +216,5 @@ namespace System.Windows.Navigation
     public class NavigationFailedEventArgs : EventArgs
     {
         public Exception Exception { get; internal set; }
-        public bool Handled { get; set; }
     }
 }
