@@ -111,8 +111,7 @@ namespace System.Data.Linq
             context.Queue(() =>
             {
                 List<MetaColumn> columns = table.Columns.Where(column => !column.Attribute.IsDbGenerated).ToList();
-                context.Command("INSERT INTO [" + table.Name + "] (" + string.Join(", ", columns.Select(column => "[" + column.Name + "]"))
-                    + ") VALUES (" + string.Join(", ", columns.Select((column, i) => "@p" + i)) + ")",
+                context.Command("INSERT INTO [" + table.Name + "] (" + MetaTable.List(columns) + ") VALUES (" + string.Join(", ", columns.Select((column, i) => "@p" + i)) + ")",
                     columns.Select(column => column.Storage.GetValue(entity)).ToArray()).ExecuteNonQuery();
                 // An AutoSync.OnInsert column gets the value that the file gave it.
                 foreach (MetaColumn column in table.Columns.Where(column => column.Attribute.AutoSync == AutoSync.OnInsert))
@@ -129,8 +128,7 @@ namespace System.Data.Linq
         public IEnumerator<TEntity> GetEnumerator()
         {
             List<TEntity> rows = new List<TEntity>();
-            using (SqliteDataReader reader = context.Command("SELECT " + string.Join(", ", table.Columns.Select(column => "[" + column.Name + "]"))
-                + " FROM [" + table.Name + "]").ExecuteReader())
+            using (SqliteDataReader reader = context.Command("SELECT " + MetaTable.List(table.Columns) + " FROM [" + table.Name + "]").ExecuteReader())
             {
                 while (reader.Read())
                 {
@@ -226,6 +224,12 @@ namespace System.Data.Linq.Mapping
     {
         public string Name;
         public List<MetaColumn> Columns = new List<MetaColumn>();
+
+        // The columns' names as SQL lists them.
+        public static string List(IEnumerable<MetaColumn> columns)
+        {
+            return string.Join(", ", columns.Select(column => "[" + column.Name + "]"));
+        }
     }
 
     internal sealed class MetaColumn
