@@ -71,7 +71,17 @@ namespace WriteDown
                         wr.TianQi = TianQi_LP.SelectedItem.ToString();
                         wr.WritingStr = textBox3.Text.ToString();
                         ri.Writings.InsertOnSubmit(wr);
-                        ri.SubmitChanges();
+                        try
+                        {
+                            ri.SubmitChanges();
+                        }
+                        catch
+                        {
+                            // Takes back the failed insert so that the next save does not send it
+                            // again.
+                            ri.Writings.DeleteOnSubmit(wr);
+                            throw;
+                        }
                         MessageBox.Show("保存成功!", "提示", 0);
                         // Only the body is cleared; date and weather stay set for the next entry.
                         textBox3.Text = "";

@@ -70,11 +70,13 @@ namespace WriteDown.Tests
         }
 
         [Fact]
-        public void SaveRefusesMissingDateOrTextAndBadDate()
+        public void SaveRefusesMissingDateOrTextBadDateAndTooLongText()
         {
-            string output = Start(Login + "type textBox3 a\nbar 0\ntype textBox1 abc\nbar 0\ntype textBox3\ntype textBox1 2012-02\nbar 0\nbar 2\nshow\n");
-            Assert.Contains("[] 请输入日期和内容!\n[] 日期格式不正确!\n[] 请输入日期和内容!\n", output);
-            Assert.Contains("Show_LB (ListBox) \n  bar 0", output);
+            string output = Start(Login + "type textBox3 a\nbar 0\ntype textBox1 abc\nbar 0\ntype textBox3\ntype textBox1 2012-02\nbar 0\n"
+                + "type textBox3 " + new string('x', 801) + "\nbar 0\ntype textBox3 a\nbar 0\nbar 2\nshow\n");
+            Assert.Contains("[] 请输入日期和内容!\n[] 日期格式不正确!\n[] 请输入日期和内容!\n[] SQLite Error 19", output);
+            Assert.Contains("[提示] 保存成功!\n", output);
+            Assert.Contains("Show_LB (ListBox) \n" + Row(0, 2, "晴天", "a") + "  bar 0", output);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace System.Data.Linq
@@ -20,8 +21,8 @@ namespace System.Data.Linq
         private readonly SqliteConnection connection;
         private readonly MappingSource mappingSource;
         private readonly Dictionary<Type, object> tables = new Dictionary<Type, object>();
-        // The inserts and deletes that SubmitChanges writes, in their order.
-        private readonly List<Action> changes = new List<Action>();
+        // The inserts (with their entity) and deletes that SubmitChanges writes, in their order.
+        private readonly List<KeyValuePair<object, Action>> changes = new List<KeyValuePair<object, Action>>();
 
         public DataContext(string fileOrConnection, MappingSource mapping)
         {
@@ -51,7 +52,7 @@ namespace System.Data.Linq
                 {
                     MetaTable table = mappingSource.GetTable(property.PropertyType.GetGenericArguments()[0]);
                     Command("CREATE TABLE [" + table.Name + "] (" + string.Join(", ", table.Columns.Select(column => "[" + column.Name + "] "
-                        + (column.Attribute.IsPrimaryKey && column.Attribute.IsDbGenerated ? "INTEGER PRIMARY KEY AUTOINCREMENT" : column.Attribute.DbType))) + ")").ExecuteNonQuery();
+                        + (column.Attribute.IsPrimaryKey && column.Attribute.IsDbGenerated ? "INTEGER PRIMARY KEY AUTOINCREMENT" : column.Attribute.DbType + column.Check()))) + ")").ExecuteNonQuery();
                 }
             }
         }
@@ -66,8 +67,8 @@ namespace System.Data.Linq
 
         public void SubmitChanges()
         {
-            foreach (Action change in changes)
-                change();
+            foreach (KeyValuePair<object, Action> change in changes)
+                change.Value();
             changes.Clear();
         }
 
@@ -76,9 +77,15 @@ namespace System.Data.Linq
             connection.Dispose();
         }
 
-        internal void Queue(Action change)
+        internal void Queue(object entity, Action change)
         {
-            changes.Add(change);
+            changes.Add(new KeyValuePair<object, Action>(entity, change));
+        }
+
+        // Takes back the waiting insert of the entity, if there is one.
+        internal bool Unqueue(object entity)
+        {
+            return changes.RemoveAll(change => change.Key == entity) > 0;
         }
 
         // A command on the open file, with the values as parameters @p0, @p1, ...
@@ -108,7 +115,7 @@ namespace System.Data.Linq
 
         public void InsertOnSubmit(TEntity entity)
         {
-            context.Queue(() =>
+            context.Queue(entity, () =>
             {
                 List<MetaColumn> columns = table.Columns.Where(column => !column.Attribute.IsDbGenerated).ToList();
                 context.Command("INSERT INTO [" + table.Name + "] (" + MetaTable.List(columns) + ") VALUES (" + string.Join(", ", columns.Select((column, i) => "@p" + i)) + ")",
@@ -121,8 +128,11 @@ namespace System.Data.Linq
 
         public void DeleteOnSubmit(TEntity entity)
         {
+            // An entity that waits to be inserted is only taken off the queue.
+            if (context.Unqueue(entity))
+                return;
             MetaColumn key = table.Columns.First(column => column.Attribute.IsPrimaryKey);
-            context.Queue(() => context.Command("DELETE FROM [" + table.Name + "] WHERE [" + key.Name + "] = @p0", key.Storage.GetValue(entity)).ExecuteNonQuery());
+            context.Queue(null, () => context.Command("DELETE FROM [" + table.Name + "] WHERE [" + key.Name + "] = @p0", key.Storage.GetValue(entity)).ExecuteNonQuery());
         }
 
         public IEnumerator<TEntity> GetEnumerator()
@@ -237,6 +247,13 @@ namespace System.Data.Linq.Mapping
         public string Name;
         public ColumnAttribute Attribute;
         public FieldInfo Storage;
+
+        // SQLite keeps no length, so a CHECK refuses text longer than N(Var)Char(N), as SQL CE does.
+        public string Check()
+        {
+            Match length = Regex.Match(Attribute.DbType, @"Char\((\d+)\)");
+            return length.Success ? " CHECK (length([" + Name + "]) <= " + length.Groups[1].Value + ")" : "";
+        }
 
         // Sets the Storage field to a value read from the file.
         public void Read(object entity, object value)
