@@ -81,13 +81,13 @@ namespace WriteDown
             get
             {
                 Color c =new Color();
-                if (App.Current.Host.Background == Color.FromArgb(255,0,0,0))
+                if (App.Current.Host.Background == Colors.Black)
                 {
-                    c = Color.FromArgb(255,255,255,255);
+                    c = Colors.White;
                 }
                 else
                 {
-                    c = Color.FromArgb(255,0,0,0);
+                    c = Colors.Black;
                 }
                 return new SolidColorBrush(c);
             }

@@ -31,7 +31,7 @@ namespace WriteDown
             }
             else
             {
-                MessageBox.Show("用户名或密码不正确!", "提示", 0);
+                MessageBox.Show("用户名或密码不正确!", "提示", MessageBoxButton.OK);
             }
         }
 

@@ -82,7 +82,7 @@ namespace WriteDown
                             ri.Writings.DeleteOnSubmit(wr);
                             throw;
                         }
-                        MessageBox.Show("保存成功!", "提示", 0);
+                        MessageBox.Show("保存成功!", "提示", MessageBoxButton.OK);
                         // Only the body is cleared; date and weather stay set for the next entry.
                         textBox3.Text = "";
                     }
