@@ -64,12 +64,12 @@ namespace WriteDown
                     DateTime tr;
                     // Both TryParse and the Parse after it use the current culture, so the
                     // accepted formats depend on phone settings.
-                    if (DateTime.TryParse(textBox1.Text.ToString(), out tr))
+                    if (DateTime.TryParse(textBox1.Text, out tr))
                     {
-                        wr.DateDay = DateTime.Parse(textBox1.Text.ToString());
+                        wr.DateDay = DateTime.Parse(textBox1.Text);
                         // Throws if no weather is selected; the catch below shows that message.
                         wr.TianQi = TianQi_LP.SelectedItem.ToString();
-                        wr.WritingStr = textBox3.Text.ToString();
+                        wr.WritingStr = textBox3.Text;
                         ri.Writings.InsertOnSubmit(wr);
                         try
                         {
