@@ -30,7 +30,7 @@ namespace WriteDown
         /// <returns>电话应用程序的根框架。</returns>
         public PhoneApplicationFrame RootFrame { get; private set; }
         /// <summary>
-        /// Instance list on App; no shown code fills or reads it.
+        /// Instance list on App; nothing fills or reads it.
         /// </summary>
         public List<Writing> list = new List<Writing>();
         public static double Size;

@@ -43,7 +43,7 @@ namespace WriteDown
         }
 
         /// <summary>
-        /// Plain holder for a name and password pair; no code shown here creates or reads it.
+        /// Plain holder for a name and password pair; nothing creates or reads it.
         /// </summary>
         public class SetPassword
         {

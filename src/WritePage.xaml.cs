@@ -14,7 +14,7 @@ namespace WriteDown
     public partial class WritePage : PhoneApplicationPage
     {
         /// <summary>
-        /// Opened but not used by any shown member.
+        /// Opened but never used.
         /// </summary>
         private IsolatedStorageFile isf;
         public WritePage()
